@@ -14,7 +14,6 @@ using ReflectionStudio.Core.Database;
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Components.UserControls;
 using IntexComponents;
-using ReflectionStudio.Core.Converter;
 using System.Windows.Threading;
 using System.Management;
 using System.Data;
@@ -57,6 +56,7 @@ namespace WPFExcelReport
         private String frominspectiondate = "";
         private String endinspectiondate = "";
         private String LASTINVDATE = "";
+        private DatePicker dateChooser;
 
         public WS22FDISM()
         {

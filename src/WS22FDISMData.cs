@@ -15,10 +15,8 @@ using ExcelAgent;
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Components.UserControls;
 using IntexComponents;
-using ReflectionStudio.Core.Converter;
 using System.Windows.Threading;
 using System.Management;
-using ReflectionStudio.Core.Controller;
 
 
 namespace WPFExcelReport

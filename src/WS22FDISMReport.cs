@@ -16,7 +16,6 @@ using ExcelAgent;
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Components.UserControls;
 using IntexComponents;
-using ReflectionStudio.Core.Converter;
 using System.Windows.Threading;
 using System.Management;
 
