@@ -100,11 +100,10 @@ namespace ExcelX.ExcelLib
                 {
                     continue;
                 }
-                Dictionary<int, string> cells;
-                if (m_Cells.TryGetValue(row, out cells))
+                if (m_Cells.ContainsKey(row))
                 {
-                    int lastCol = cells.Keys.Max();
-                    text.Append(string.Join("\t", Enumerable.Range(1, lastCol).Select(col => cells.ContainsKey(col) ? cells[col] : "")));
+                    int lastCol = m_Cells[row].Keys.Max();
+                    text.Append(string.Join("\t", Enumerable.Range(1, lastCol).Select(col => (string)GetCellValue(row, col) ?? "")));
                 }
                 text.AppendLine();
             }
