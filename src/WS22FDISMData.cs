@@ -76,6 +76,7 @@ namespace WPFExcelReport
             catch (Exception ce)
             {
                 Tracer.Error(ce.StackTrace, ce);
+                throw;
             }
             return setResult;
 

@@ -130,7 +130,7 @@ namespace WPFExcelReport
             exAgent.Open(filepath);
             exAgent.Company = strCompany;
             exAgent.strExcelFile = strExcelFile;
-            string date = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string date = DateTime.Now.ToString("yyyyMMdd");
             fileName = "Warehouse\\品种密度" + date + ".xls";
             string time = DateTime.Now.ToShortTimeString().Replace(":", "");
             exAgent.CreateNewSheet(fileName, Standard, time, "", "");// 如果NEWFILE 为真那么就强行打开新的excel文做为目标文件
