@@ -57,14 +57,14 @@ namespace WPFExcelReport
         /// 填充excel数据
         /// </summary>
         /// <param name="columns">列对应名称</param>
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
             try
             {
 
                 int x = xStart;
                 int y = yStart;
-                DataTable tblUI = setSoruce.Tables["WS22FDISM"];
+                DataTable tblUI = setSource.Tables["WS22FDISM"];
 
                 foreach (DataRow dw in tblUI.Rows)
                 {
@@ -89,10 +89,10 @@ namespace WPFExcelReport
         /// </summary>
         private void HideNullRows()
         {
-            int changeJumbnailcount, startLocation, TotalLoop, AREA, X, Y;
+            int hiddenRowCount, startLocation, TotalLoop, AREA, X, Y;
             try
             {
-                changeJumbnailcount = 0;
+                hiddenRowCount = 0;
                 startLocation = 1;
                 X = 1;
                 object value = exAgent.GetCellValue(1, 1);
@@ -106,7 +106,7 @@ namespace WPFExcelReport
                     value = exAgent.GetRangeValue(i, i, AREA, Y).Trim();
                     if ((string)value == "0")
                     {
-                        changeJumbnailcount++;
+                        hiddenRowCount++;
                         exAgent.HideRows(i, AREA, i, Y);
                     }
                 }
@@ -122,7 +122,6 @@ namespace WPFExcelReport
         public override void WriteExcelReport(String fileType)
         {
             String fileName = "";
-            String Standard = "WS22FDISM";
             strExcelFile = @"ZENVAREL\ZENVARELInventory.xls";
             String filepath = @"C:\intex.w\Report\" + strExcelFile;
 
