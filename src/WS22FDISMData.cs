@@ -40,9 +40,7 @@ namespace WPFExcelReport
         {
             DataSet setResult = new DataSet();
             DataSet setT1 = new DataSet();
-            DataSet setQ = new DataSet();
 
-            DataSet setOutVar = new DataSet();
             DataTable dt = null;
             String article = dwABPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
             String fdate = dwABPOS["FDATE"].ToString().Trim().Replace("'", "''");
@@ -87,7 +85,6 @@ namespace WPFExcelReport
         /// <returns></returns>
         public DataSet BuildGBBEW(DataRow dwUI)
         {
-            String str = "查询完成";
             DataSet setResult = new DataSet();
             DataSet setQ2 = new DataSet();
 
