@@ -119,7 +119,7 @@ namespace WPFExcelReport
                 { lendinspectiondate = "29990101"; }
                 this.dwUI["FDATE"] = lfrominspectiondate;
                 this.dwUI["EDATE"] = lendinspectiondate;
-                this.dwUI["ARTICLE"] = ARTICLE.Text.ToString().Trim();
+                this.dwUI["ARTICLE"] = ARTICLE.Text.Trim();
 
                 using (LongOperation lo = new LongOperation(this, "读取符合条件的记录"))
                 {
@@ -190,7 +190,6 @@ namespace WPFExcelReport
 
         public void GenerateReport(String PrintType)
         {
-            Process[] localByName = System.Diagnostics.Process.GetProcessesByName("EXCEL");
             using (LongOperation lo = new LongOperation(this, "读取符合条件的记录"))
             {
                 this.m_DataX = new WS22FDISMData(dicParamater);
